@@ -1,0 +1,16 @@
+namespace MiniFlashLight
+{
+    /// <summary>
+    /// Provides access to string resources.
+    /// </summary>
+    public class LocalizedStrings
+    {
+        public LocalizedStrings()
+        {
+        }
+
+        private static AppResources localizedResources = new AppResources();
+
+        public AppResources LocalizedResources { get { return localizedResources; } }
+    }
+}
