@@ -1,0 +1,16 @@
+// What the markup compiler generates from App.xaml.
+namespace MiniFlashLight
+{
+    public partial class App : System.Windows.Application
+    {
+        private bool _contentLoaded;
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded) return;
+            _contentLoaded = true;
+            System.Windows.Application.LoadComponent(this, new System.Uri("/MiniFlashLight;component/App.xaml", System.UriKind.Relative));
+        }
+    }
+}
