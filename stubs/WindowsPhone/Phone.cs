@@ -50,18 +50,18 @@ namespace Microsoft.Phone.Controls
             var assembly = Application.Current.GetType().Assembly;
             var type = assembly.GetType(Xaml.Read(assembly, source).GetAttribute("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
             if (Content != null) backStack.Push(Content);
-            Show((PhoneApplicationPage)Activator.CreateInstance(type), source);
+            Show((PhoneApplicationPage)Activator.CreateInstance(type));
             return true;
         }
 
         public void GoBack()
         {
-            Show(backStack.Pop(), null);
+            Show(backStack.Pop());
         }
 
-        void Show(PhoneApplicationPage page, Uri source)
+        void Show(PhoneApplicationPage page)
         {
-            var e = new NavigationEventArgs(page, source);
+            var e = new NavigationEventArgs();
             Content?.OnNavigatedFrom(e);
             Content = page;
             page.OnNavigatedTo(e);
@@ -200,7 +200,7 @@ namespace WindowsPhone
         // Taps the app bar button with this text, or the element with this x:Name.
         public bool Tap(string target)
         {
-            var button = Page.ApplicationBar?.Buttons.FirstOrDefault(b => b.Text == target);
+            var button = Page.ApplicationBar.Buttons.FirstOrDefault(b => b.Text == target);
             var element = Page.FindName(target);
             if (button != null) button.RaiseClick();
             else if (element is Button b) b.RaiseClick();
@@ -227,12 +227,8 @@ namespace WindowsPhone
         {
             var text = new StringBuilder();
             Show(text, Page, "");
-            var bar = Page.ApplicationBar;
-            if (bar != null)
-            {
-                text.AppendLine("app bar, foreground " + bar.ForegroundColor);
-                foreach (var b in bar.Buttons) text.AppendLine($"  [{b.Text}] {b.IconUri}{(b.IsEnabled ? "" : " (disabled)")}");
-            }
+            text.AppendLine("app bar, foreground " + Page.ApplicationBar.ForegroundColor);
+            foreach (var b in Page.ApplicationBar.Buttons) text.AppendLine($"  [{b.Text}] {b.IconUri}{(b.IsEnabled ? "" : " (disabled)")}");
             return text.Append("camera lamp " + (LampLit ? "lit" : "off")).ToString();
         }
 
