@@ -7,7 +7,7 @@ using Xunit;
 namespace MiniFlashLight.Tests
 {
     // The app, its views and pages driven through the phone as the host drives them.
-    public class JobTests
+    public class AppTests
     {
         static Phone Launch(bool darkTheme = true)
         {
